@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using TorneTec.Hbc.Data;
+using torneTec.EIF.Container;
+
+namespace torneTec.EIF.Datahandler.Function
+{
+  public class Nameable
+  {
+    #region Constructors
+    public Nameable()
+    {
+    }
+
+    #endregion Constructors
+
+    /// <summary>
+    /// Expects the handle to carry both the child list and a string accessor named "Name"; names
+    /// compare by exact, case-sensitive string equality.
+    /// </summary>
+    public static IEnumerable<IObjectBase> GetObjectsOfName(Container handle, string name, Container flags)
+    {
+      IEnumerable<IObjectBase> children = handle.Get<IEnumerable<IObjectBase>>();
+      IDataAccessor<string> dataAccessor = handle.Get<IDataAccessor<string>>( "Name" );
+
+      List<IObjectBase> rsx = new List<IObjectBase>();
+
+      foreach ( IObjectBase obj in children ) {
+        if ( dataAccessor.GetValue( obj ) == name ) {
+          rsx.Add( obj );
+        }
+      }
+
+      return rsx;
+    }
+
+    public static IObjectBase GetObjectOfName( Container handle, string name, Container flags )
+    {
+      List<IObjectBase> rsx = GetObjectsOfName( handle, name, flags ).ToList();
+      // Zero matches and several matches both give null, so a duplicate name cannot be told from
+      // an absent one.
+      if ( rsx.Count != 1 )
+      {
+        return null;
+      }
+      return rsx[ 0 ];
+    }
+  }
+}
