@@ -5,6 +5,7 @@ using torneTec.EIF.Container;
 
 namespace torneTec.EIF.Datahandler.Function
 {
+  using Container = torneTec.EIF.Container.Container;
   public class Nameable
   {
     #region Constructors

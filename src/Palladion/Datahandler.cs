@@ -6,6 +6,7 @@ using torneTec.EIF.Container;
 
 namespace torneTec.EIF.Datahandler.Palladion
 {
+  using Container = torneTec.EIF.Container.Container;
   /// <summary>
   /// Implements IDatahandler by caching the accessors carried in a Container handle and building
   /// new handles from them.
