@@ -181,7 +181,7 @@ namespace torneTec.EIF.Datahandler.Palladion
       if (iGen != null) { hdlResult.Add(typeof(IGenerator<IObjectBase>), iGen); }
       if (!success)
       {
-        hdlResult.Add(typeof(IObjectBase), null);
+        hdlResult.Add(typeof(IObjectBase), iObjectBase);
       }
       else
       {
