@@ -97,6 +97,9 @@ public class DatahandlerTests
     Assert.NotSame(parent, Assert.IsType<ObjectBase>(result.Get<IObjectBase>()));
     Assert.Equal("Part", result.Get<string>("EntityTypeName"));
     Assert.Same(parent, result.Get<IObjectBase>("Parent"));
+
+    Container root = Root();
+    Assert.False(new Datahandler(root, null).AddDefaultObject(root, "Part", null).Get<bool>("Success"));
   }
 
   [Fact]

@@ -79,7 +79,7 @@ namespace torneTec.EIF.Datahandler.Palladion
     {
       Boolean success = true;
       // entityType is not passed on; the cached generator decides what is built.
-      IObjectBase iObject = iGen.Generate();
+      IObjectBase iObject = iGen?.Generate();
       if (iObject == null) { success = false; }
       return CreateHandle(handle, success, iObject, flags);
     }
