@@ -12,47 +12,45 @@ namespace torneTec.EIF.Datahandler.Fuctions
     /// </summary>
     public static int CheckArgumentSchema(IList args, Type[][] schemata)
     {
-      int num = 0;
+      int index = 0;
       foreach (IList<Type> schema in schemata)
       {
         if (CheckArgumentSchema(args, schema))
         {
-          return num;
+          return index;
         }
-        ++num;
+        ++index;
       }
-      return (int)-1;
+      return -1;
     }
 
     private static bool CheckArgumentSchema(IList args, IList<Type> schema)
     {
-      int num = 0;
+      int index = 0;
       if (args.Count != schema.Count)
       {
         return false;
       }
-      foreach (object obj in (IEnumerable)args)
+      foreach (object obj in args)
       {
         if (obj == null)
         {
           return false;
         }
-        Type type1 = obj.GetType();
-        Type type2 = schema[num];
         // Exact type match only: a subclass or interface implementation does not fit, and a null
         // argument never matches.
-        if (type1 != type2)
+        if (obj.GetType() != schema[index])
         {
           return false;
         }
-        ++num;
+        ++index;
       }
       return true;
     }
 
     public static T GetObjectOfType<T>(IList args)
     {
-      foreach (object obj in (IEnumerable)args)
+      foreach (object obj in args)
       {
         // Same exact-type rule; default(T) is returned both when none is found and when T is a
         // value type absent from args.
@@ -67,14 +65,14 @@ namespace torneTec.EIF.Datahandler.Fuctions
     public static IList<T> GetObjectsOfType<T>(IList args)
     {
       List<T> list = new List<T>();
-      foreach (object obj in (IEnumerable)args)
+      foreach (object obj in args)
       {
         if (obj != null && obj.GetType() == typeof(T))
         {
           list.Add((T)obj);
         }
       }
-      return (IList<T>)list;
+      return list;
     }
   }
 }
