@@ -24,27 +24,27 @@ namespace torneTec.EIF.Datahandler.Function
       IEnumerable<IObjectBase> children = handle.Get<IEnumerable<IObjectBase>>();
       IDataAccessor<string> dataAccessor = handle.Get<IDataAccessor<string>>( "Name" );
 
-      List<IObjectBase> rsx = new List<IObjectBase>();
+      List<IObjectBase> matches = new List<IObjectBase>();
 
       foreach ( IObjectBase obj in children ) {
         if ( dataAccessor.GetValue( obj ) == name ) {
-          rsx.Add( obj );
+          matches.Add( obj );
         }
       }
 
-      return rsx;
+      return matches;
     }
 
     public static IObjectBase GetObjectOfName( Container handle, string name, Container flags )
     {
-      List<IObjectBase> rsx = GetObjectsOfName( handle, name, flags ).ToList();
+      List<IObjectBase> matches = GetObjectsOfName( handle, name, flags ).ToList();
       // Zero matches and several matches both give null, so a duplicate name cannot be told from
       // an absent one.
-      if ( rsx.Count != 1 )
+      if ( matches.Count != 1 )
       {
         return null;
       }
-      return rsx[ 0 ];
+      return matches[ 0 ];
     }
   }
 }
