@@ -100,16 +100,12 @@ namespace torneTec.EIF.Datahandler.Palladion
       Access iContainer = handle.Get<Access>();
       IObjectBase iParent = handle.Get<IObjectBase>();
 
-      DataAspect temp = iContainer.DataAspect;
-
-      string temp2 = entityTypeName;
-
-      IRelationAccessor iRelation = temp.GetRelationAccessor(temp2, handle);
+      IRelationAccessor iRelation = iContainer.DataAspect.GetRelationAccessor(entityTypeName, handle);
 
       IGenerator<IObjectBase> iGenerator = iContainer.DataAspect.GetGenerator<IObjectBase>(entityTypeName);
 
       // With no parent object the children are the relation's top nodes.
-      IEnumerable<IObjectBase> iChildren = iParent != null ? (IEnumerable <IObjectBase>) iRelation.Children(iParent) : (IEnumerable<IObjectBase>) iRelation.TopNodes;
+      IEnumerable<IObjectBase> iChildren = iParent != null ? iRelation.Children(iParent) : iRelation.TopNodes;
       contResult.Add(typeof(IObjectBase), iParent);
       contResult.Add(typeof(IRelationAccessor), iRelation);
       contResult.Add(typeof(IGenerator<IObjectBase>), iGenerator);
@@ -141,7 +137,6 @@ namespace torneTec.EIF.Datahandler.Palladion
     protected virtual bool ObjectBaseCheck(Container handle, Container flags)
     {
       IObjectBase iObject = handle.Get<IObjectBase>();
-      Access iAccess = handle.Get<Access>();
 
       // Reloads cached state only when the handle holds a different object than the cached one; a
       // handle without an object fails.
